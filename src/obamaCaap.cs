@@ -147,10 +147,8 @@ public class obamaCaap : MonoBehaviour
         }
         else
         {
-            // This retry starts takeTexture, not useTexture, so a missing camera ends in a fresh
-            // capture.
             yield return new WaitForSeconds(0.5f);
-            StartCoroutine(takeTexture());
+            StartCoroutine(useTexture());
         }
     }
     void Update()

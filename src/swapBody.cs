@@ -18,7 +18,7 @@ public class swapBody : MonoBehaviour {
         righthand_spr.sprite = right_hand[0];
         lefthandup_spr.sprite = leftup_hand[0];
         righthandup_spr.sprite = rightup_hand[0];
-        // The lower arms reuse the upper-arm sprites, and the right foot uses left_foot.
+        // The lower arms reuse the upper-arm sprites.
         lefthandlow_spr.sprite = leftup_hand[0];
         righthandlow_spr.sprite = rightup_hand[0];
         leftupleg_spr.sprite = left_upperleg[0];
@@ -26,7 +26,7 @@ public class swapBody : MonoBehaviour {
         leftlowleg_spr.sprite = left_lowleg[0];
         rightlowleg_spr.sprite = right_lowleg[0];
         leftfoot_spr.sprite = left_foot[0];
-        rightfoot_spr.sprite = left_foot[0];
+        rightfoot_spr.sprite = right_foot[0];
         // A null dress entry leaves the previous dress in place.
         if (dress[0])
         {
@@ -71,7 +71,7 @@ public class swapBody : MonoBehaviour {
             yield return rightlowleg_spr;
             leftfoot_spr.sprite = left_foot[innn_intdex];
             yield return leftfoot_spr;
-            rightfoot_spr.sprite = left_foot[innn_intdex];
+            rightfoot_spr.sprite = right_foot[innn_intdex];
             yield return rightfoot_spr;
             if (dress[innn_intdex])
             {

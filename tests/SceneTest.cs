@@ -1,0 +1,35 @@
+using System.Diagnostics;
+using System.IO;
+using HutongGames.PlayMaker;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts on an empty scene, unset PlayMaker globals and a storage root of its own.
+/// </summary>
+public abstract class SceneTest
+{
+    protected readonly string root = Directory.CreateTempSubdirectory("musicvideo").FullName;
+
+    protected SceneTest()
+    {
+        Engine.LoadScene();
+        FsmVariables.GlobalVariables = new FsmVariables();
+        Application.storageRoot = root;
+    }
+
+    protected static FsmTexture Global(string name) => FsmVariables.GlobalVariables.GetFsmTexture(name);
+
+    protected static T Add<T>(string name = "GameObject") where T : Component, new() => new GameObject(name).AddComponent<T>();
+
+    /// <summary>Makes a media file in the storage root with ffmpeg and returns its path.</summary>
+    protected string Make(string file, params string[] input)
+    {
+        string path = Path.Combine(root, file);
+        ProcessStartInfo start = new ProcessStartInfo("ffmpeg", ["-y", "-v", "error", .. input, path]);
+        Process.Start(start).WaitForExit();
+        return path;
+    }
+}
