@@ -58,6 +58,7 @@ public class soundmanager : MonoBehaviour
         {
             StartCoroutine(getAudionow());
         }
+        preparedown();
     }
 
     void Start()
@@ -92,8 +93,11 @@ public class soundmanager : MonoBehaviour
 
     void preparedown()
     {
-
-
+        if (videoPlayer)
+        {
+            videoPlayer.prepareCompleted += videoPlayer_prepareCompleted;
+            videoPlayer.Prepare();
+        }
     }
 
     public void reshufSound()
@@ -158,6 +162,7 @@ public class soundmanager : MonoBehaviour
         }
         if (!flashing && beat)
         {
+            StartCoroutine(flashnow());
         }
         if (val02 * rate_head * 100 > 0.1f && !highing && highpass)
         {
@@ -228,6 +233,7 @@ public class soundmanager : MonoBehaviour
 
     IEnumerator flashnow()
     {
+        flashing = true;
         FXfsm.SendEvent("y");
         Color CCC = new Color(UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 1f));
         light01.color = CCC;
@@ -237,6 +243,7 @@ public class soundmanager : MonoBehaviour
         light02.GetComponent<PlayMakerFSM>().SendEvent("y");
         light03.GetComponent<PlayMakerFSM>().SendEvent("y");
         yield return new WaitForSeconds(0.35f);
+        flashing = false;
     }
     /// <summary>
     /// Sets a 0.35 s lockout so that highnow cannot stack on every frame.

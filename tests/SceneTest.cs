@@ -1,3 +1,4 @@
+using System;
 using System.Diagnostics;
 using System.IO;
 using HutongGames.PlayMaker;
@@ -7,17 +8,18 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts on an empty scene, unset PlayMaker globals and a storage root of its own.
+/// Each test has a storage root of its own and leaves an empty scene and unset PlayMaker globals.
 /// </summary>
-public abstract class SceneTest
+public abstract class SceneTest : IDisposable
 {
     protected readonly string root = Directory.CreateTempSubdirectory("musicvideo").FullName;
 
-    protected SceneTest()
+    protected SceneTest() => Application.storageRoot = root;
+
+    public void Dispose()
     {
         Engine.LoadScene();
         FsmVariables.GlobalVariables = new FsmVariables();
-        Application.storageRoot = root;
     }
 
     protected static FsmTexture Global(string name) => FsmVariables.GlobalVariables.GetFsmTexture(name);
