@@ -98,8 +98,8 @@ public class pickpick : MonoBehaviour
         Debug.Log("converting... " + path);
         if (path == "0")
         {
-            // kkk is never reset, so only the first pick in this object's life goes through the
-            // wav step. Later picks finish at once.
+            // The first "0" of a pick starts the wav step; the second finishes the pick and resets
+            // kkk for the next one.
             if (kkk == 0)
             {
                 Debug.Log("Loaded");
@@ -108,6 +108,7 @@ public class pickpick : MonoBehaviour
             }
             else if (kkk > 0)
             {
+                kkk = 0;
                 File.Delete(Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "/KlipMixer/audio.") + kk);
                 Debug.Log("done02");
                 FsmVariables.GlobalVariables.GetFsmString("myAudio").Value = Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "sound.wav");

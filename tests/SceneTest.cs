@@ -30,8 +30,18 @@ public abstract class SceneTest : IDisposable
     protected string Make(string file, params string[] input)
     {
         string path = Path.Combine(root, file);
-        ProcessStartInfo start = new ProcessStartInfo("ffmpeg", ["-y", "-v", "error", .. input, path]);
-        Process.Start(start).WaitForExit();
+        Run("ffmpeg", ["-y", "-v", "error", .. input, path]);
         return path;
+    }
+
+    /// <summary>The streams of a media file, one line each: type, width, height.</summary>
+    protected static string Streams(string path) => Run("ffprobe", "-v", "error", "-show_entries", "stream=codec_type,width,height", "-of", "csv=p=0", path);
+
+    static string Run(string tool, params string[] arguments)
+    {
+        Process process = Process.Start(new ProcessStartInfo(tool, arguments) { RedirectStandardOutput = true });
+        string output = process.StandardOutput.ReadToEnd();
+        process.WaitForExit();
+        return output.Trim();
     }
 }
