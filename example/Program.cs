@@ -89,6 +89,6 @@ Console.WriteLine($"spectrum: tallest bar {GameObject.Find("rota01(Clone)" + Enu
 Console.WriteLine($"costume: {costume.body_spr.sprite.name}, {costume.rightfoot_spr.sprite.name}, {costume.dress_spr.sprite.name}");
 recorder.change_res(1);
 recorder.record();
-Engine.RunUntil(() => save.renderDone.activeSelf, int.MaxValue);
+Engine.RunUntil(() => save.renderDone.activeSelf, 100000);
 Console.WriteLine($"record: {recorder.sour.texture.width}x{recorder.sour.texture.height}, video {Path.Combine(root, "KlipMixer/Render.mp4")}");
 return 0;

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -109,27 +110,27 @@ public class MaskPhotoCostumeTests : SceneTest
     public void CostumeSwapMovesEveryLimbOnePartAFrame()
     {
         swapBody body = Add<swapBody>("body");
-        Sprite[] Costumes() => new[] { new Sprite(), new Sprite() };
-        (body.mainBody, body.left_hand, body.leftup_hand, body.right_hand, body.rightup_hand, body.left_upperleg) = (Costumes(), Costumes(), Costumes(), Costumes(), Costumes(), Costumes());
-        (body.right_upperleg, body.left_lowleg, body.right_lowleg, body.left_foot, body.right_foot) = (Costumes(), Costumes(), Costumes(), Costumes(), Costumes());
-        body.dress = new[] { new Sprite(), null };
-        SpriteRenderer[] parts = Enumerable.Range(0, 14).Select(i => Add<SpriteRenderer>()).ToArray();
-        (body.body_spr, body.lefthand_spr, body.lefthandup_spr, body.lefthandlow_spr, body.righthand_spr, body.righthandup_spr, body.righthandlow_spr) = (parts[0], parts[1], parts[2], parts[3], parts[4], parts[5], parts[6]);
-        (body.leftupleg_spr, body.rightupleg_spr, body.leftlowleg_spr, body.rightlowleg_spr, body.leftfoot_spr, body.rightfoot_spr, body.dress_spr) = (parts[7], parts[8], parts[9], parts[10], parts[11], parts[12], parts[13]);
+        foreach (FieldInfo field in typeof(swapBody).GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+        {
+            field.SetValue(body, field.FieldType == typeof(Sprite[]) ? new[] { new Sprite(), new Sprite() } : Add<SpriteRenderer>(field.Name));
+        }
+        body.dress[1] = null;
+        SpriteRenderer[] parts = { body.body_spr, body.lefthand_spr, body.lefthandup_spr, body.lefthandlow_spr, body.righthand_spr, body.righthandup_spr, body.righthandlow_spr,
+            body.leftupleg_spr, body.rightupleg_spr, body.leftlowleg_spr, body.rightlowleg_spr, body.leftfoot_spr, body.rightfoot_spr };
         Sprite[] Expected(int costume) => new[] { body.mainBody, body.left_hand, body.leftup_hand, body.leftup_hand, body.right_hand, body.rightup_hand, body.rightup_hand,
             body.left_upperleg, body.right_upperleg, body.left_lowleg, body.right_lowleg, body.left_foot, body.right_foot }.Select(sprites => sprites[costume]).ToArray();
 
         Engine.Frame();
-        Assert.Equal(Expected(0), parts.Take(13).Select(part => part.sprite));
+        Assert.Equal(Expected(0), parts.Select(part => part.sprite));
         Assert.Same(body.dress[0], body.dress_spr.sprite);
         body.Changespr(2);
         Engine.Run(12);
-        Assert.Equal(Expected(0), parts.Take(13).Select(part => part.sprite));
+        Assert.Equal(Expected(0), parts.Select(part => part.sprite));
         body.Changespr(1);
         Assert.Same(body.mainBody[1], body.body_spr.sprite);
         Assert.Same(body.left_hand[0], body.lefthand_spr.sprite);
         Engine.Run(12);
-        Assert.Equal(Expected(1), parts.Take(13).Select(part => part.sprite));
+        Assert.Equal(Expected(1), parts.Select(part => part.sprite));
         Assert.Same(body.dress[0], body.dress_spr.sprite);
     }
 }
