@@ -10,6 +10,7 @@ namespace UnityEngine
     {
         static readonly Dictionary<int, Texture> native = new Dictionary<int, Texture>();
         byte[] data;
+        int nativeID;
 
         public int width { get; protected set; }
         public int height { get; protected set; }
@@ -19,9 +20,8 @@ namespace UnityEngine
         /// <summary>Names the texture by a number under which the plugins find it again.</summary>
         public int GetNativeTextureID()
         {
-            int id = native.FirstOrDefault(entry => entry.Value == this).Key;
-            if (id == 0) native[id = native.Count + 1] = this;
-            return id;
+            if (nativeID == 0) native[nativeID = native.Count + 1] = this;
+            return nativeID;
         }
 
         internal static Texture FromNativeID(int id) => native.GetValueOrDefault(id);
@@ -72,12 +72,10 @@ namespace UnityEngine
     public class WebCamTexture : Texture
     {
         public static WebCamDevice[] devices = { new WebCamDevice { name = "back" }, new WebCamDevice { name = "front", isFrontFacing = true } };
-        public string deviceName;
         public bool isPlaying { get; private set; }
 
         public WebCamTexture(string deviceName)
         {
-            this.deviceName = deviceName;
             width = 640;
             height = 480;
         }

@@ -86,7 +86,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            Coroutine coroutine = new Coroutine { routine = routine, owner = this };
+            Coroutine coroutine = new Coroutine { routine = routine };
             if (Engine.Step(coroutine)) Engine.coroutines.Add(coroutine);
             return coroutine;
         }
@@ -95,7 +95,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal IEnumerator routine;
-        internal MonoBehaviour owner;
         internal int frame;
         internal float resumeAt;
         internal bool endOfFrame;

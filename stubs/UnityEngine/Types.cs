@@ -23,8 +23,6 @@ namespace UnityEngine
             t = Math.Clamp(t, 0, 1);
             return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
         }
-
-        public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
 
     /// <summary>A rotation kept as its Euler angles, read back within 0..360 as Unity gives them.</summary>
