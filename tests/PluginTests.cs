@@ -33,7 +33,7 @@ public class PluginTests : SceneTest
         Assert.True(Engine.RunUntil(() => fsm.sentEvents.Count == 1, 100));
         string wav = Path.Combine(root, "sound.wav");
         Assert.Equal(wav, MyAudio.Value);
-        Assert.Equal("audio", Streams(Path.Combine(root, "sound.m4a")).Trim(','));
+        Assert.Equal("audio", Streams(Path.Combine(root, "sound.m4a")));
         Assert.Empty(Directory.GetFiles(Path.Combine(root, "KlipMixer")));
         long first = new FileInfo(wav).Length;
         MyAudio.Value = Sine("longer.wav", 2);
@@ -53,7 +53,7 @@ public class PluginTests : SceneTest
         Assert.True(receiver.GetComponent<Button>().interactable);
         receiver.GetComponent<pickpick>().Pickdone();
         string m4a = Path.Combine(root, "sound.m4a");
-        Assert.Equal("audio", Streams(m4a).Trim(','));
+        Assert.Equal("audio", Streams(m4a));
         File.Delete(m4a);
         receiver.GetComponent<pickpick>().pickMethod("1");
         Assert.True(File.Exists(m4a));
@@ -95,7 +95,7 @@ public class PluginTests : SceneTest
         Assert.True(recorder.sour_audio.isPlaying);
         Assert.True(Engine.RunUntil(() => renderDone.activeSelf, 60));
         string video = Path.Combine(root, "KlipMixer/Render.mp4");
-        Assert.Equal("video,640,360\naudio", Streams(video).Replace(",\n", "\n").TrimEnd(','));
+        Assert.Equal("video,640,360\naudio", Streams(video));
         Assert.False(File.Exists(Path.Combine(root, "video_temp.mp4")));
     }
 
@@ -110,7 +110,7 @@ public class PluginTests : SceneTest
         Assert.False(renderDone.activeSelf);
         Engine.Frame();
         Assert.False(recording_panel.activeSelf);
-        Assert.Equal("video,1280,720\naudio", Streams(Path.Combine(root, "KlipMixer/Render.mp4")).Replace(",\n", "\n").TrimEnd(','));
+        Assert.Equal("video,1280,720\naudio", Streams(Path.Combine(root, "KlipMixer/Render.mp4")));
         Assert.True(renderDone.activeSelf);
         Assert.False(File.Exists(Path.Combine(root, "sound.m4a")) || File.Exists(Path.Combine(root, "video_temp.mp4")));
     }

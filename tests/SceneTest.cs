@@ -34,8 +34,9 @@ public abstract class SceneTest : IDisposable
         return path;
     }
 
-    /// <summary>The streams of a media file, one line each: type, width, height.</summary>
-    protected static string Streams(string path) => Run("ffprobe", "-v", "error", "-show_entries", "stream=codec_type,width,height", "-of", "csv=p=0", path);
+    /// <summary>The streams of a media file, one line each: type, then width and height for video.</summary>
+    protected static string Streams(string path) =>
+        Run("ffprobe", "-v", "error", "-show_entries", "stream=codec_type,width,height", "-of", "csv=p=0", path).Replace(",\n", "\n").TrimEnd(',');
 
     static string Run(string tool, params string[] arguments)
     {
