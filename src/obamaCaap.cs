@@ -39,9 +39,9 @@ public class obamaCaap : MonoBehaviour
         {
             alphaInput = FsmVariables.GlobalVariables.GetFsmTexture("alphaType").Value;
         }
-        // The mask image always starts at index 0, even when a stored alphaType was restored
-        // above.
-        alphaMask.texture = textAlpha_PNG[0];
+        // The index and mask image follow a restored alphaType; one not in textAlpha falls back to 0.
+        iii = Mathf.Max(0, System.Array.IndexOf(textAlpha, alphaInput));
+        alphaMask.texture = textAlpha_PNG[iii];
         if (FsmVariables.GlobalVariables.GetFsmTexture("alphaMask").Value)
         {
             preview.texture = FsmVariables.GlobalVariables.GetFsmTexture("alphaMask").Value;

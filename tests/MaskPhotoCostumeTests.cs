@@ -51,14 +51,15 @@ public class MaskPhotoCostumeTests : SceneTest
     [Fact]
     public void MaskChoiceKeepsAStoredMask()
     {
-        Texture stored = new Texture2D(2, 2), storedImage = new Texture2D(2, 2);
-        Global("alphaType").Value = stored;
-        Global("alphaMask").Value = storedImage;
+        Global("alphaType").Value = masks[2];
+        Global("alphaMask").Value = maskImages[2];
         obamaCaap mask = Mask(null);
         Engine.Frame();
-        Assert.Same(stored, mask.alphaInput);
-        Assert.Same(storedImage, preview.texture);
-        Assert.Same(maskImages[0], Global("alphaMask").Value);
+        Assert.Same(masks[2], mask.alphaInput);
+        Assert.Same(maskImages[2], preview.texture);
+        Assert.Same(maskImages[2], Global("alphaMask").Value);
+        mask.DownScale();
+        Assert.Same(masks[1], Global("alphaType").Value);
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's value types, clock, log, application settings and yield
+// Stand-in for the Unity engine's value types, math, clock, log, application settings and yield
 // instructions: only the members that src/ uses.
 using System;
 using System.IO;
@@ -70,6 +70,11 @@ namespace UnityEngine
         public static int Range(int min, int max) => generator.Next(min, max);
 
         public static float Range(float min, float max) => min + (float)generator.NextDouble() * (max - min);
+    }
+
+    public static class Mathf
+    {
+        public static int Max(int a, int b) => Math.Max(a, b);
     }
 
     public static class Time
