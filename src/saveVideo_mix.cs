@@ -37,13 +37,17 @@ public class saveVideo_mix : MonoBehaviour
         GetJavaObject().CallStatic("merge", Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "video_temp.mp4"), Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "sound.m4a"), a);
     }
     /// <summary>
-    /// Called from the native side once the merge ends. The result is only logged, so temp files
-    /// are deleted whatever happened.
+    /// Called from the native side once the merge ends. Only a success ("0") shows the done panel
+    /// and deletes the temp files; a failed merge keeps the recording and the sound.
     /// </summary>
     public void pickMethod(string result)
     {
         Debug.Log(result);
         recording_panel.SetActive(false);
+        if (result != "0")
+        {
+            return;
+        }
         renderDone.SetActive(true);
         File.Delete(Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "video_temp.mp4"));
         File.Delete(Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "sound.m4a"));

@@ -103,7 +103,11 @@ public class PluginTests : SceneTest
     public void SaveMuxesTheVideoWithTheSoundAndCleansUp()
     {
         Recorder();
-        Make("video_temp.mp4", "-f", "lavfi", "-i", "testsrc=duration=1:size=1280x720");
+        string video_temp = Make("video_temp.mp4", "-f", "lavfi", "-i", "testsrc=duration=1:size=1280x720");
+        receiver.GetComponent<saveVideo_mix>().saveVideoNow();
+        Engine.Frame();
+        Assert.False(renderDone.activeSelf);
+        Assert.True(File.Exists(video_temp));
         Sine("sound.m4a", 1);
         recording_panel.SetActive(true);
         receiver.GetComponent<saveVideo_mix>().saveVideoNow();
@@ -112,6 +116,6 @@ public class PluginTests : SceneTest
         Assert.False(recording_panel.activeSelf);
         Assert.Equal("video,1280,720\naudio", Streams(Path.Combine(root, "KlipMixer/Render.mp4")));
         Assert.True(renderDone.activeSelf);
-        Assert.False(File.Exists(Path.Combine(root, "sound.m4a")) || File.Exists(Path.Combine(root, "video_temp.mp4")));
+        Assert.False(File.Exists(Path.Combine(root, "sound.m4a")) || File.Exists(video_temp));
     }
 }
