@@ -66,8 +66,8 @@ public class recordingnow : MonoBehaviour
         }
         else
         {
-            // The old RenderTexture is dropped without Release, so its GPU memory waits for
-            // Unity's cleanup.
+            // The old RenderTexture is released before it is dropped, so its GPU memory is freed.
+            rt.Release();
             rt = null;
             rt = new RenderTexture((int)width_temp, (int)height_temp, 32);
         }

@@ -60,6 +60,11 @@ namespace UnityEngine
             this.width = width;
             this.height = height;
         }
+
+        /// <summary>There is no GPU memory here to free.</summary>
+        public void Release()
+        {
+        }
     }
 
     public struct WebCamDevice
