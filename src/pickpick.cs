@@ -14,8 +14,8 @@ public class pickpick : MonoBehaviour
 
     AndroidJavaObject javaObj;
     public GameObject panelll;
-    string kk;
-    int kkk;
+    string extension;
+    int finishedSteps;
     /// <summary>
     /// Created once and reused; CallStatic needs only the class.
     /// </summary>
@@ -40,13 +40,13 @@ public class pickpick : MonoBehaviour
         {
             Directory.CreateDirectory(Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "KlipMixer"));
         }
-        // The copy is named audio.<ext>, and kk already begins with a dot, so the name gets two
-        // dots (for example "audio..mp3"). convertToM4A and the later delete use the same name.
-        File.Copy(FsmVariables.GlobalVariables.GetFsmString("myAudio").Value, Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "/KlipMixer/audio.") + kk, true);
-        Debug.Log(Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "/KlipMixer/audio.") + kk);
+        // The copy is named audio.<ext>, and extension already begins with a dot, so the name gets
+        // two dots (for example "audio..mp3"). convertToM4A and the later delete use the same name.
+        File.Copy(FsmVariables.GlobalVariables.GetFsmString("myAudio").Value, Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "/KlipMixer/audio.") + extension, true);
+        Debug.Log(Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "/KlipMixer/audio.") + extension);
         // Conversion starts three seconds after the copy.
         yield return new WaitForSeconds(3f);
-        GetJavaObject().CallStatic("convertToM4A", "file://" + Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "/KlipMixer/audio.") + kk, Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "sound.m4a"));
+        GetJavaObject().CallStatic("convertToM4A", "file://" + Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "/KlipMixer/audio.") + extension, Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "sound.m4a"));
         Debug.Log(FsmVariables.GlobalVariables.GetFsmString("myAudio").Value);
     }
     public void Pickdone()
@@ -65,19 +65,19 @@ public class pickpick : MonoBehaviour
             {
                 if (FsmVariables.GlobalVariables.GetFsmString("myAudio").Value.Contains(".mp3"))
                 {
-                    kk = ".mp3";
+                    extension = ".mp3";
                 }
                 else if (FsmVariables.GlobalVariables.GetFsmString("myAudio").Value.Contains(".wav"))
                 {
-                    kk = ".wav";
+                    extension = ".wav";
                 }
                 else if (FsmVariables.GlobalVariables.GetFsmString("myAudio").Value.Contains(".m4a"))
                 {
-                    kk = ".m4a";
+                    extension = ".m4a";
                 }
                 else if (FsmVariables.GlobalVariables.GetFsmString("myAudio").Value.Contains(".ogg"))
                 {
-                    kk = ".ogg";
+                    extension = ".ogg";
                 }
                 StartCoroutine(copyFile());
             }
@@ -93,29 +93,29 @@ public class pickpick : MonoBehaviour
     /// Callback from the native side. "0" means a step finished: the first time it starts the m4a
     /// to wav step, and later it cleans up and finishes. "1" asks for a split retry.
     /// </summary>
-    public void pickMethod(string path)
+    public void pickMethod(string result)
     {
-        Debug.Log("converting... " + path);
-        if (path == "0")
+        Debug.Log("converting... " + result);
+        if (result == "0")
         {
             // The first "0" of a pick starts the wav step; the second finishes the pick and resets
-            // kkk for the next one.
-            if (kkk == 0)
+            // finishedSteps for the next one.
+            if (finishedSteps == 0)
             {
                 Debug.Log("Loaded");
-                kkk++;
+                finishedSteps++;
                 GetJavaObject().CallStatic("convertToWAV", Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "sound.m4a"), Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "sound.wav"));
             }
-            else if (kkk > 0)
+            else if (finishedSteps > 0)
             {
-                kkk = 0;
-                File.Delete(Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "/KlipMixer/audio.") + kk);
+                finishedSteps = 0;
+                File.Delete(Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "/KlipMixer/audio.") + extension);
                 Debug.Log("done02");
                 FsmVariables.GlobalVariables.GetFsmString("myAudio").Value = Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "sound.wav");
                 GetComponent<PlayMakerFSM>().SendEvent("y");
             }
         }
-        else if (path == "1")
+        else if (result == "1")
         {
             GetJavaObject().CallStatic("split", "file://" + FsmVariables.GlobalVariables.GetFsmString("myAudio").Value, Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "sound.m4a"));
         }
