@@ -12,22 +12,22 @@ public class recordingnow : MonoBehaviour
 {
 
     public GameObject recording_panel;
-    AndroidJavaObject javaObj1;
+    AndroidJavaObject javaObj;
     public Camera CamRecord;
     public RawImage sour;
     public AudioSource sour_audio;
     string path;
     RenderTexture rt;
     bool recording;
-    float width_temp = 1280f;
-    float height_temp = 720f;
+    float width = 1280f;
+    float height = 720f;
     AndroidJavaObject GetJavaObject()
     {
-        if (this.javaObj1 == null)
+        if (this.javaObj == null)
         {
-            this.javaObj1 = new AndroidJavaObject("com.sonth.renderflare.RenderFlareVideo");
+            this.javaObj = new AndroidJavaObject("com.sonth.renderflare.RenderFlareVideo");
         }
-        return this.javaObj1;
+        return this.javaObj;
     }
     void Start()
     {
@@ -41,18 +41,18 @@ public class recordingnow : MonoBehaviour
     {
         if (changeID == 1)
         {
-            width_temp = 640f;
-            height_temp = 360f;
+            width = 640f;
+            height = 360f;
         }
         else if (changeID == 2)
         {
-            width_temp = 1280f;
-            height_temp = 720f;
+            width = 1280f;
+            height = 720f;
         }
         else if (changeID == 3)
         {
-            width_temp = 1920f;
-            height_temp = 1080f;
+            width = 1920f;
+            height = 1080f;
         }
         getCap();
     }
@@ -61,15 +61,14 @@ public class recordingnow : MonoBehaviour
         path = Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "video_temp.mp4");
         if (!rt)
         {
-            rt = new RenderTexture((int)width_temp, (int)height_temp, 32);
+            rt = new RenderTexture((int)width, (int)height, 32);
 
         }
         else
         {
             // The old RenderTexture is released before it is dropped, so its GPU memory is freed.
             rt.Release();
-            rt = null;
-            rt = new RenderTexture((int)width_temp, (int)height_temp, 32);
+            rt = new RenderTexture((int)width, (int)height, 32);
         }
         CamRecord = Camera.allCameras[0];
         if (sour)
@@ -79,7 +78,7 @@ public class recordingnow : MonoBehaviour
     }
     public void record()
     {
-        GetJavaObject().Call("init", (int)width_temp, (int)height_temp, path);
+        GetJavaObject().Call("init", (int)width, (int)height, path);
         StartCoroutine(recordingenter());
 
     }
@@ -91,10 +90,10 @@ public class recordingnow : MonoBehaviour
         yield return new WaitForEndOfFrame();
         recording_panel.SetActive(true);
         GetComponent<Button>().enabled = false;
-        Texture2D myTexture2D = new Texture2D(rt.width, rt.height);
-        myTexture2D.ReadPixels(new Rect(0, 0, rt.width, rt.height), 0, 0);
-        myTexture2D.Apply();
-        FsmVariables.GlobalVariables.GetFsmTexture("thumb").Value = myTexture2D;
+        Texture2D thumb = new Texture2D(rt.width, rt.height);
+        thumb.ReadPixels(new Rect(0, 0, rt.width, rt.height), 0, 0);
+        thumb.Apply();
+        FsmVariables.GlobalVariables.GetFsmTexture("thumb").Value = thumb;
         recording = true;
         sour_audio.Play();
         // Realtime wait, so the recording length matches the clip even if timeScale changes. A
