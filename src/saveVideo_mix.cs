@@ -12,7 +12,6 @@ public class saveVideo_mix : MonoBehaviour
     public GameObject recording_panel;
     public GameObject renderDone;
     AndroidJavaObject javaObj;
-    string aaa;
     AndroidJavaObject GetJavaObject()
     {
         if (this.javaObj == null)
@@ -33,8 +32,7 @@ public class saveVideo_mix : MonoBehaviour
         {
             Directory.CreateDirectory(Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "KlipMixer"));
         }
-        string a = Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "KlipMixer/Render.mp4");
-        GetJavaObject().CallStatic("merge", Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "video_temp.mp4"), Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "sound.m4a"), a);
+        GetJavaObject().CallStatic("merge", Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "video_temp.mp4"), Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "sound.m4a"), Application.persistentDataPath.Replace("Android/data/klip.mix.mixels.edjing.vivamusic/files", "KlipMixer/Render.mp4"));
     }
     /// <summary>
     /// Called from the native side once the merge ends. Only a success ("0") shows the done panel
