@@ -11,19 +11,19 @@ public class sound_spec : MonoBehaviour
     public AudioSource audi01;
     float[] freqData = new float[512];
     public GameObject rota01;
-    List<GameObject> gg;
+    List<GameObject> bars;
 
     void Start()
     {
-        gg = new List<GameObject>();
-        for (int i = 0; i < 512; i++)
+        bars = new List<GameObject>();
+        for (int i = 0; i < freqData.Length; i++)
         {
             // 512 / 102.4 = 5, so the bars span 5 world units.
             Vector3 spawnPosition = new Vector3(transform.position.x + (i / 102.4f), transform.position.y);
 
-            GameObject myClone = Instantiate(rota01, spawnPosition, transform.rotation);
-            myClone.name = myClone.name + i;
-            gg.Add(myClone);
+            GameObject bar = Instantiate(rota01, spawnPosition, transform.rotation);
+            bar.name = bar.name + i;
+            bars.Add(bar);
 
         }
     }
@@ -38,7 +38,7 @@ public class sound_spec : MonoBehaviour
 
         for (int i = 0; i < freqData.Length; i++)
         {
-            gg[i].transform.localScale = new Vector3(gg[i].transform.localScale.x, (freqData[i] * 10f) + transform.localScale.y);
+            bars[i].transform.localScale = new Vector3(bars[i].transform.localScale.x, (freqData[i] * 10f) + transform.localScale.y);
 
 
 

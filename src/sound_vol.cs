@@ -23,7 +23,7 @@ public class sound_vol : MonoBehaviour
     void Update()
     {
         audi01.GetSpectrumData(freqData, 0, FFTWindow.Rectangular);
-        for (int i = 0; i < 512; i++)
+        for (int i = 0; i < freqData.Length; i++)
         {
             // Each step divides by i+1, so low bins count most; after 512 steps val01 stays small.
             val01 = (val01 + freqData[i]) / (i + 1);
