@@ -48,8 +48,8 @@ public class soundmanager : MonoBehaviour
     public bool flashing;
     public bool highing;
     public float BeatNow;
-    int checkedT;
-    float timestart, timeend;
+    int loudFrames;
+    float timestart;
 
 
     void StartGo()
@@ -148,17 +148,17 @@ public class soundmanager : MonoBehaviour
         {
             beatDetected = true;
             timestart = Time.deltaTime;
-            checkedT = 0;
+            loudFrames = 0;
         }
-        if (freqData[0] > 0.08f && beatDetected && checkedT < 2)
+        if (freqData[0] > 0.08f && beatDetected && loudFrames < 2)
         {
-            checkedT++;
+            loudFrames++;
             timestart = Time.deltaTime;
         }
-        if (checkedT == 2)
+        if (loudFrames == 2)
         {
             BeatNow = Time.deltaTime - timestart;
-            checkedT = 3;
+            loudFrames = 3;
         }
         if (!flashing && beat)
         {
@@ -235,10 +235,10 @@ public class soundmanager : MonoBehaviour
     {
         flashing = true;
         FXfsm.SendEvent("y");
-        Color CCC = new Color(UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 1f));
-        light01.color = CCC;
-        light02.color = CCC;
-        light03.color = CCC;
+        Color color = new Color(UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 1f), UnityEngine.Random.Range(0f, 1f));
+        light01.color = color;
+        light02.color = color;
+        light03.color = color;
         light01.GetComponent<PlayMakerFSM>().SendEvent("y");
         light02.GetComponent<PlayMakerFSM>().SendEvent("y");
         light03.GetComponent<PlayMakerFSM>().SendEvent("y");
