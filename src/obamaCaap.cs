@@ -107,15 +107,14 @@ public class obamaCaap : MonoBehaviour
             // ReadPixels copies from the active render texture, so this must be set first and
             // cleared afterwards.
             RenderTexture.active = cam.targetTexture;
-            Texture2D ttt = new Texture2D(cam.targetTexture.width, cam.targetTexture.height);
-            ttt.ReadPixels(new Rect(0, 0, cam.targetTexture.width, cam.targetTexture.height), 0, 0);
-            ttt.Apply();
-            yield return ttt;
+            Texture2D capture = new Texture2D(cam.targetTexture.width, cam.targetTexture.height);
+            capture.ReadPixels(new Rect(0, 0, cam.targetTexture.width, cam.targetTexture.height), 0, 0);
+            capture.Apply();
+            yield return capture;
             RenderTexture.active = null;
-            FsmVariables.GlobalVariables.GetFsmTexture("obama").Value = ttt;
+            FsmVariables.GlobalVariables.GetFsmTexture("obama").Value = capture;
             FsmVariables.GlobalVariables.GetFsmTexture("last").Value = FsmVariables.GlobalVariables.GetFsmTexture("obama").Value;
             yield return FsmVariables.GlobalVariables.GetFsmTexture("obama").Value;
-            ttt = null;
             if (FsmVariables.GlobalVariables.GetFsmTexture("obama").Value)
             {
                 yield return new WaitForEndOfFrame();
