@@ -38,44 +38,44 @@ public class swapBody : MonoBehaviour {
 
 
     }
-    public void Changespr(int inndex)
+    public void Changespr(int index)
     {
-        StartCoroutine(Changingspr(inndex));
+        StartCoroutine(Changingspr(index));
 
     }
-    IEnumerator Changingspr(int innn_intdex)
+    IEnumerator Changingspr(int index)
     {
         // Indexes past mainBody are ignored. Each yield spreads the swap over frames, one part per
         // frame.
-        if (innn_intdex < mainBody.Length)
+        if (index < mainBody.Length)
         {
-            lefthandlow_spr.sprite = leftup_hand[innn_intdex];
-            righthandlow_spr.sprite = rightup_hand[innn_intdex];
-            body_spr.sprite = mainBody[innn_intdex];
+            lefthandlow_spr.sprite = leftup_hand[index];
+            righthandlow_spr.sprite = rightup_hand[index];
+            body_spr.sprite = mainBody[index];
             yield return body_spr;
-            lefthand_spr.sprite = left_hand[innn_intdex];
+            lefthand_spr.sprite = left_hand[index];
             yield return lefthand_spr;
-            righthand_spr.sprite = right_hand[innn_intdex];
+            righthand_spr.sprite = right_hand[index];
             yield return righthand_spr;
-            lefthandup_spr.sprite = leftup_hand[innn_intdex];
+            lefthandup_spr.sprite = leftup_hand[index];
             yield return lefthandup_spr;
-            righthandup_spr.sprite = rightup_hand[innn_intdex];
+            righthandup_spr.sprite = rightup_hand[index];
             yield return righthandup_spr;
-            leftupleg_spr.sprite = left_upperleg[innn_intdex];
+            leftupleg_spr.sprite = left_upperleg[index];
             yield return leftupleg_spr;
-            rightupleg_spr.sprite = right_upperleg[innn_intdex];
+            rightupleg_spr.sprite = right_upperleg[index];
             yield return rightupleg_spr;
-            leftlowleg_spr.sprite = left_lowleg[innn_intdex];
+            leftlowleg_spr.sprite = left_lowleg[index];
             yield return leftlowleg_spr;
-            rightlowleg_spr.sprite = right_lowleg[innn_intdex];
+            rightlowleg_spr.sprite = right_lowleg[index];
             yield return rightlowleg_spr;
-            leftfoot_spr.sprite = left_foot[innn_intdex];
+            leftfoot_spr.sprite = left_foot[index];
             yield return leftfoot_spr;
-            rightfoot_spr.sprite = right_foot[innn_intdex];
+            rightfoot_spr.sprite = right_foot[index];
             yield return rightfoot_spr;
-            if (dress[innn_intdex])
+            if (dress[index])
             {
-                dress_spr.sprite = dress[innn_intdex];
+                dress_spr.sprite = dress[index];
             }
             yield return dress_spr;
         }
